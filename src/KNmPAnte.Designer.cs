@@ -39,6 +39,8 @@ namespace KNmPAnteBD {
         {
             g_valueA = valueA;
             g_valueB = valueB;
+            if (com != null)
+                ((System.ServiceModel.IClientChannel)com).Abort();
             com = new KactusDiscovery.ServiceWrapper<ServiceReference.IKNmPAnteWCF>(valueA, valueB).Channel;
         }
 
