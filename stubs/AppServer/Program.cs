@@ -9,6 +9,8 @@ namespace AppServer
         public static System.ServiceModel.ServiceHost Start(int port, string service)
         {
             System.ServiceModel.ServiceHost host = new System.ServiceModel.ServiceHost(typeof(KNmPAnteWCF));
+            // Mono deja abiertas a la vez tantas sesiones como el menor de estos límites (10 y 16 por omisión).
+            host.Description.Behaviors.Add(new System.ServiceModel.Description.ServiceThrottlingBehavior { MaxConcurrentSessions = 100, MaxConcurrentCalls = 100 });
             host.AddServiceEndpoint(typeof(KNmPAnteBD.ServiceReference.IKNmPAnteWCF),
                 new System.ServiceModel.NetTcpBinding(System.ServiceModel.SecurityMode.None),
                 "net.tcp://localhost:" + port + "/" + service);
