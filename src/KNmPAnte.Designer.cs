@@ -315,13 +315,13 @@ namespace KNmPAnteBD {
             {
                 p_data_out = (object) 0;
                 p_txtError = ex.Message;
-                return 0;
+                return 1;
             }
             catch (System.TimeoutException ex)
             {
                 p_data_out = (object) 0;
                 p_txtError = ex.Message;
-                return 0;
+                return 1;
             }
             catch (System.Exception nsuexception)
             {
