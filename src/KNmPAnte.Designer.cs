@@ -78,14 +78,10 @@ namespace KNmPAnteBD {
                 else
                     return obj_return;
             }
-            catch (System.TimeoutException)
+            catch (System.TimeoutException ex)
             {
                 InicializaServer();
-                object obj_return = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-                if (obj_return == null)
-                    return System.DBNull.Value;
-                else
-                    return obj_return;
+                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + Message);
             }
             catch (System.Exception nsuexception)
             {
@@ -537,15 +533,10 @@ namespace KNmPAnteBD {
                 pDataOUT = objdata_out;
                 return intResult;
             }
-            catch (System.TimeoutException)
+            catch (System.TimeoutException ex)
             {
-                object[] objdata;
-                object[] objdata_out;
                 InicializaServer();
-                objdata = (object[])pDataIN;
-                int intResult = com.EjecutarSQL(objdata, out objdata_out, out pStError);
-                pDataOUT = objdata_out;
-                return intResult;
+                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + "  " + Message);
             }
             catch (System.Exception nsuexception)
             {

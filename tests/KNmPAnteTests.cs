@@ -78,6 +78,17 @@ namespace KNmPAnteBD.Tests
             return string.Join(",", table.Rows.Cast<DataRow>().Select(row => row["nombre"]));
         }
 
+        // Hace la llamada con la base del stand-in bloqueada y un segundo de espera: la respuesta no llega a tiempo.
+        private static void TimedOut(KNmPAnte ante, Action call)
+        {
+            System.Reflection.BindingFlags hidden = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Static;
+            ((System.ServiceModel.IContextChannel)typeof(KNmPAnte).GetField("com", hidden).GetValue(ante)).OperationTimeout = TimeSpan.FromSeconds(1);
+            lock (typeof(AppServer.KNmPAnteWCF).GetField("db", hidden).GetValue(null))
+                Assert.Throws<COMException>(call);
+            // El stand-in (Mono) deja colgada la conexión que llega mientras responde a la sesión abortada.
+            System.Threading.Thread.Sleep(1000);
+        }
+
         [Fact]
         public void SetAppserver_ConnectsToTheGivenServer()
         {
@@ -149,6 +160,7 @@ namespace KNmPAnteBD.Tests
             Assert.Equal(new object[] { 1 }, counts);
             Assert.Contains("ninguna", error);
             Assert.Equal("uno", Names(All(ante, "lineas")));
+            TimedOut(ante, () => ante.EjecutarSQL(new object[] { "INSERT INTO lineas VALUES (2, 'dos')" }, out counts, out error));
         }
 
         [Fact]
@@ -202,6 +214,7 @@ namespace KNmPAnteBD.Tests
             Assert.Contains("UNIQUE", (string)ante.AS_ApplyUpdates("destino", delta, -1, out errors, ref owner));
             Assert.Equal(3, errors);
             Assert.Equal("uno,dos,tres", Names(All(ante, "destino")));
+            TimedOut(ante, () => ante.AS_ApplyUpdates("destino", delta, -1, out errors, ref owner));
         }
 
         [Fact]
@@ -241,6 +254,8 @@ namespace KNmPAnteBD.Tests
             Assert.Equal("uno,dos,tres", Names(All(ante, "reconectar")));
             server.Host.Close();
             server.Host = AppServer.Program.Start(server.Port, Server.Service);
+            // En Mono la conexión caída llega como TimeoutException: la escritura no se reenvía, pero la sesión se renueva.
+            Assert.Throws<COMException>(() => ante.EjecutarSQL(new object[] { "DELETE FROM reconectar" }, out counts, out error));
             Assert.Equal(0, ante.EjecutarSQL(new object[] { "DELETE FROM reconectar" }, out counts, out error));
             Assert.Equal(new object[] { 3 }, counts);
         }
