@@ -79,14 +79,20 @@ namespace KNmPAnteBD.Tests
         }
 
         // Hace la llamada con la base del stand-in bloqueada y un segundo de espera: la respuesta no llega a tiempo.
+        // Va a un host aparte: tras una respuesta fallida, el listener de Mono pierde la conexión siguiente.
         private static void TimedOut(KNmPAnte ante, Action call)
         {
-            System.Reflection.BindingFlags hidden = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Static;
-            ((System.ServiceModel.IContextChannel)typeof(KNmPAnte).GetField("com", hidden).GetValue(ante)).OperationTimeout = TimeSpan.FromSeconds(1);
-            lock (typeof(AppServer.KNmPAnteWCF).GetField("db", hidden).GetValue(null))
-                Assert.Throws<COMException>(call);
-            // El stand-in (Mono) deja colgada la conexión que llega mientras responde a la sesión abortada.
-            System.Threading.Thread.Sleep(1000);
+            using (Server other = new Server())
+            {
+                ante.Set_Appserver("localhost:" + other.Port, Server.Service);
+                object dataOut;
+                string error;
+                Assert.Equal(0, ante.ProgramLogin(new object[] { "ana", "clave" }, out dataOut, out error));
+                System.Reflection.BindingFlags hidden = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Static;
+                ((System.ServiceModel.IContextChannel)typeof(KNmPAnte).GetField("com", hidden).GetValue(ante)).OperationTimeout = TimeSpan.FromSeconds(1);
+                lock (typeof(AppServer.KNmPAnteWCF).GetField("db", hidden).GetValue(null))
+                    Assert.Throws<COMException>(call);
+            }
         }
 
         [Fact]
