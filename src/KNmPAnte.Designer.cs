@@ -83,9 +83,9 @@ namespace KNmPAnteBD {
                 InicializaServer();
                 throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + Message);
             }
-            catch (System.Exception nsuexception)
+            catch (System.Exception ex)
             {
-                throw new System.Runtime.InteropServices.COMException(nsuexception.GetType().FullName + nsuexception.Message);
+                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + ex.Message);
             }
         }
 
@@ -134,9 +134,9 @@ namespace KNmPAnteBD {
                 Params = "";
                 return obj_return;
             }
-            catch (System.Exception nsuexception)
+            catch (System.Exception ex)
             {
-                throw new System.Runtime.InteropServices.COMException(nsuexception.GetType().FullName + nsuexception.Message);
+                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + ex.Message);
             }
         }
 
@@ -172,9 +172,9 @@ namespace KNmPAnteBD {
             {
                 throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + Message);
             }
-            catch (System.Exception nsuexception)
+            catch (System.Exception ex)
             {
-                throw new System.Runtime.InteropServices.COMException(nsuexception.GetType().FullName + nsuexception.Message);
+                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + ex.Message);
             }
         }
 
@@ -200,9 +200,9 @@ namespace KNmPAnteBD {
             {
                 throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + Message);
             }
-            catch (System.Exception nsuexception)
+            catch (System.Exception ex)
             {
-                throw new System.Runtime.InteropServices.COMException(nsuexception.GetType().FullName + nsuexception.Message);
+                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + ex.Message);
             }
         }
 
@@ -228,9 +228,9 @@ namespace KNmPAnteBD {
             {
                 throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + Message);
             }
-            catch (System.Exception nsuexception)
+            catch (System.Exception ex)
             {
-                throw new System.Runtime.InteropServices.COMException(nsuexception.GetType().FullName + nsuexception.Message);
+                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + ex.Message);
             }
         }
 
@@ -256,9 +256,9 @@ namespace KNmPAnteBD {
             {
                 throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + Message);
             }
-            catch (System.Exception nsuexception)
+            catch (System.Exception ex)
             {
-                throw new System.Runtime.InteropServices.COMException(nsuexception.GetType().FullName + nsuexception.Message);
+                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + ex.Message);
             }
         }
 
@@ -283,9 +283,9 @@ namespace KNmPAnteBD {
             {
                 throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + Message);
             }
-            catch (System.Exception nsuexception)
+            catch (System.Exception ex)
             {
-                throw new System.Runtime.InteropServices.COMException(nsuexception.GetType().FullName + nsuexception.Message);
+                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + ex.Message);
             }
         }
         #endregion
@@ -319,9 +319,9 @@ namespace KNmPAnteBD {
                 p_txtError = ex.Message;
                 return 1;
             }
-            catch (System.Exception nsuexception)
+            catch (System.Exception ex)
             {
-                throw new System.Runtime.InteropServices.COMException(nsuexception.Message);
+                throw new System.Runtime.InteropServices.COMException(ex.Message);
             }
         }
 
@@ -358,9 +358,9 @@ namespace KNmPAnteBD {
             {
                 throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + Message);
             }
-            catch (System.Exception nsuexception)
+            catch (System.Exception ex)
             {
-                throw new System.Runtime.InteropServices.COMException(nsuexception.GetType().FullName + nsuexception.Message);
+                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + ex.Message);
             }
         }
 
@@ -385,9 +385,9 @@ namespace KNmPAnteBD {
             {
                 throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + "  " + Message);
             }
-            catch (System.Exception nsuexception)
+            catch (System.Exception ex)
             {
-                throw new System.Runtime.InteropServices.COMException(nsuexception.GetType().FullName + "  " + nsuexception.Message);
+                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + "  " + ex.Message);
             }
         }
 
@@ -412,9 +412,9 @@ namespace KNmPAnteBD {
             {
                 throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + "  " + Message);
             }
-            catch (System.Exception nsuexception)
+            catch (System.Exception ex)
             {
-                throw new System.Runtime.InteropServices.COMException(nsuexception.GetType().FullName + "  " + nsuexception.Message);
+                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + "  " + ex.Message);
             }
         }
 
@@ -442,9 +442,9 @@ namespace KNmPAnteBD {
             {
                 throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + "  " + Message);
             }
-            catch (System.Exception nsuexception)
+            catch (System.Exception ex)
             {
-                throw new System.Runtime.InteropServices.COMException(nsuexception.GetType().FullName + "  " + nsuexception.Message);
+                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + "  " + ex.Message);
             }
         }
 
@@ -471,9 +471,9 @@ namespace KNmPAnteBD {
             {
                 throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + "  " + Message);
             }
-            catch (System.Exception nsuexception)
+            catch (System.Exception ex)
             {
-                throw new System.Runtime.InteropServices.COMException(nsuexception.GetType().FullName + "  " + nsuexception.Message);
+                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + "  " + ex.Message);
             }
         }
 
@@ -499,9 +499,9 @@ namespace KNmPAnteBD {
             {
                 throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + "  " + Message);
             }
-            catch (System.Exception nsuexception)
+            catch (System.Exception ex)
             {
-                throw new System.Runtime.InteropServices.COMException(nsuexception.GetType().FullName + "  " + nsuexception.Message);
+                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + "  " + ex.Message);
             }
         }
 
@@ -538,9 +538,9 @@ namespace KNmPAnteBD {
                 InicializaServer();
                 throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + "  " + Message);
             }
-            catch (System.Exception nsuexception)
+            catch (System.Exception ex)
             {
-                throw new System.Runtime.InteropServices.COMException(nsuexception.GetType().FullName + "  " + nsuexception.Message);
+                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + "  " + ex.Message);
             }
         }
 
