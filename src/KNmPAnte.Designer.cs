@@ -309,13 +309,13 @@ namespace KNmPAnteBD {
             }
             catch (System.ServiceModel.CommunicationException ex)
             {
-                p_data_out = (object) 0;
+                p_data_out = 0;
                 p_txtError = ex.Message;
                 return 1;
             }
             catch (System.TimeoutException ex)
             {
-                p_data_out = (object) 0;
+                p_data_out = 0;
                 p_txtError = ex.Message;
                 return 1;
             }
@@ -456,8 +456,7 @@ namespace KNmPAnteBD {
             try
             {
                 object[] objdata = (object[]) pDataIN;
-                int intResult = com.GenerarRMT(objdata);
-                return intResult;
+                return com.GenerarRMT(objdata);
             }
             catch (System.ServiceModel.FaultException ex)
             {
