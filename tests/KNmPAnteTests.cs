@@ -28,17 +28,18 @@ namespace KNmPAnteBD.Tests
         }
     }
 
-    public class KNmPAnteTests : IClassFixture<Server>
+    // Cada prueba tiene su propio host: el listener de Mono pierde las conexiones nuevas tras una conexión cortada.
+    public class KNmPAnteTests : IDisposable
     {
-        private readonly Server server;
+        private readonly Server server = new Server();
         private object owner = "propio";
         private object counts;
         private string error;
         private int recs;
 
-        public KNmPAnteTests(Server server)
+        public void Dispose()
         {
-            this.server = server;
+            server.Dispose();
         }
 
         private KNmPAnte Connect()
@@ -79,20 +80,12 @@ namespace KNmPAnteBD.Tests
         }
 
         // Hace la llamada con la base del stand-in bloqueada y un segundo de espera: la respuesta no llega a tiempo.
-        // Va a un host aparte: tras una respuesta fallida, el listener de Mono pierde la conexión siguiente.
         private static void TimedOut(KNmPAnte ante, Action call)
         {
-            using (Server other = new Server())
-            {
-                ante.Set_Appserver("localhost:" + other.Port, Server.Service);
-                object dataOut;
-                string error;
-                Assert.Equal(0, ante.ProgramLogin(new object[] { "ana", "clave" }, out dataOut, out error));
-                System.Reflection.BindingFlags hidden = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Static;
-                ((System.ServiceModel.IContextChannel)typeof(KNmPAnte).GetField("com", hidden).GetValue(ante)).OperationTimeout = TimeSpan.FromSeconds(1);
-                lock (typeof(AppServer.KNmPAnteWCF).GetField("db", hidden).GetValue(null))
-                    Assert.Throws<COMException>(call);
-            }
+            System.Reflection.BindingFlags hidden = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Static;
+            ((System.ServiceModel.IContextChannel)typeof(KNmPAnte).GetField("com", hidden).GetValue(ante)).OperationTimeout = TimeSpan.FromSeconds(1);
+            lock (typeof(AppServer.KNmPAnteWCF).GetField("db", hidden).GetValue(null))
+                Assert.Throws<COMException>(call);
         }
 
         [Fact]
@@ -278,7 +271,11 @@ namespace KNmPAnteBD.Tests
         [Fact]
         public void Dispose_ClosesTheChannel()
         {
-            KNmPAnte ante = Login();
+            // En un host que no se cierra: en Mono, cerrar el host justo tras cerrar un canal puede hacer caer el proceso.
+            KNmPAnte ante = new KNmPAnte();
+            ante.Set_Appserver("localhost:" + new Server().Port, Server.Service);
+            object dataOut;
+            Assert.Equal(0, ante.ProgramLogin(new object[] { "ana", "clave" }, out dataOut, out error));
             ante.Dispose();
             Assert.Throws<COMException>(() => ante.BuscarFechaServidor());
         }
