@@ -42,16 +42,17 @@ namespace KNmPAnteBD.Tests
             server.Dispose();
         }
 
-        private KNmPAnte Connect()
+        // Conecta al host de la prueba, o al dado.
+        private KNmPAnte Connect(Server on = null)
         {
             KNmPAnte ante = new KNmPAnte();
-            ante.Set_Appserver("localhost:" + server.Port, Server.Service);
+            ante.Set_Appserver("localhost:" + (on ?? server).Port, Server.Service);
             return ante;
         }
 
-        private KNmPAnte Login()
+        private KNmPAnte Login(Server on = null)
         {
-            KNmPAnte ante = Connect();
+            KNmPAnte ante = Connect(on);
             object dataOut;
             Assert.Equal(0, ante.ProgramLogin(new object[] { "ana", "clave" }, out dataOut, out error));
             return ante;
@@ -272,10 +273,7 @@ namespace KNmPAnteBD.Tests
         public void Dispose_ClosesTheChannel()
         {
             // En un host que no se cierra: en Mono, cerrar el host justo tras cerrar un canal puede hacer caer el proceso.
-            KNmPAnte ante = new KNmPAnte();
-            ante.Set_Appserver("localhost:" + new Server().Port, Server.Service);
-            object dataOut;
-            Assert.Equal(0, ante.ProgramLogin(new object[] { "ana", "clave" }, out dataOut, out error));
+            KNmPAnte ante = Login(new Server());
             ante.Dispose();
             Assert.Throws<COMException>(() => ante.BuscarFechaServidor());
         }
